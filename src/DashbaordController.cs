@@ -27,7 +27,7 @@ namespace Kashio_FrontEnd.Controllers
             ViewBag.fechaConsultaFormateada = fechaFormateada;
             ViewBag.fechaActualizacion = DateTime.Now;
 
-            string apiUrl = "https://backend.example:14443/kashio-backend/api/Dashboard/ObtenerDeudasSinKashioId?fecha="+ fechaFormateada;
+            string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BackendApiUrl"] + "ObtenerDeudasSinKashioId?fecha="+ fechaFormateada;
 
             using (HttpClient httpClient = new HttpClient())
             {
@@ -67,7 +67,7 @@ namespace Kashio_FrontEnd.Controllers
             ViewBag.fechaConsultaFormateada = fechaFormateada;
             ViewBag.fechaActualizacion = DateTime.Now;
 
-            string apiUrl = "https://backend.example:14443/kashio-backend/api/Dashboard/ObtenerDeudasPorEmpresaAndEstado?fecha=" + fechaFormateada;
+            string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BackendApiUrl"] + "ObtenerDeudasPorEmpresaAndEstado?fecha=" + fechaFormateada;
 
             using (HttpClient httpClient = new HttpClient())
             {
@@ -118,7 +118,7 @@ namespace Kashio_FrontEnd.Controllers
             ViewBag.fechaConsultaFormateada = fechaFormateada;
             ViewBag.fechaActualizacion = DateTime.Now;
 
-            string apiUrl = "https://backend.example:14443/kashio-backend/api/Dashboard/ObtenerValidacionCobroAX?fecha=" + fechaFormateada;
+            string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BackendApiUrl"] + "ObtenerValidacionCobroAX?fecha=" + fechaFormateada;
 
             using (HttpClient httpClient = new HttpClient())
             {

@@ -25,7 +25,7 @@ namespace Kashio_FrontEnd.Controllers
         public ActionResult ReenviarToKashio(string empresa, string operacion)
         {
             //Reenvio a
-            var apiUrl = "https://deudas.example:15661/api/deudas/reenviar-deuda/"+SegmentoRuta(operacion)+"/"+ SegmentoRuta(empresa);
+            var apiUrl = System.Configuration.ConfigurationManager.AppSettings["DeudasApiUrl"] + "reenviar-deuda/"+SegmentoRuta(operacion)+"/"+ SegmentoRuta(empresa);
 
             using (HttpClient httpClient = new HttpClient())
             {

@@ -25,7 +25,7 @@ namespace Kashio_FrontEnd.Controllers
             ViewBag.fechaConsultaFormateada = fechaFormateada;
             ViewBag.fechaActualizacion = DateTime.Now;
 
-            string apiUrl = "https://backend.example:14443/kashio-backend/api/Dashboard/ObtenerMetricasGenerales?fecha=" + fechaFormateada;
+            string apiUrl = System.Configuration.ConfigurationManager.AppSettings["BackendApiUrl"] + "ObtenerMetricasGenerales?fecha=" + fechaFormateada;
 
             using (HttpClient httpClient = new HttpClient())
             {

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Kashio_FrontEnd.MvcApplication" Language="C#" %>
