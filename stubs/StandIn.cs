@@ -1,12 +1,10 @@
-// Stand-in for the two outside services: the dashboard backend (kashio-backend/api/Dashboard/...) and the debts
-// service (api/deudas/reenviar-deuda/{operacion}/{empresa}). It computes every answer from the rows of deudas.json;
+// Stand-in for the dashboard backend and the debts service: every answer is computed from the rows of deudas.json;
 // a resend gives the debt a platform id, in memory only.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Text.Json;
 using System.Threading;
 
@@ -47,11 +45,12 @@ namespace Stubs
         {
             var path = ctx.Request.RawUrl.Split('?')[0].Split('/').Select(Uri.UnescapeDataString).ToArray();
             var dia = deudas.Where(d => d.Fecha == ctx.Request.QueryString["fecha"]);
+            var accion = path.Last();
             object answer = null;
             byte[] body;
             lock (deudas)
             {
-                if (ctx.Request.HttpMethod == "PUT" && path.Length > 3 && path[path.Length - 3] == "reenviar-deuda")
+                if (ctx.Request.HttpMethod == "PUT")
                 {
                     var deuda = deudas.FirstOrDefault(d => d.Operacion == path[path.Length - 2] && d.Empresa == path[path.Length - 1]);
                     if (deuda != null)
@@ -60,16 +59,16 @@ namespace Stubs
                         answer = new { mensaje = "Deuda reenviada a Kashio", kashioId = deuda.KashioId };
                     }
                 }
-                else if (path.Last() == "ObtenerMetricasGenerales")
+                else if (accion == "ObtenerMetricasGenerales")
                     answer = new { data = new { totalDeudas = dia.Count(), deudasSinKashioId = dia.Count(d => d.KashioId == null), deudasConAsientoCobro = dia.Count(d => d.AsientoCobro != null) } };
-                else if (path.Last() == "ObtenerDeudasSinKashioId")
+                else if (accion == "ObtenerDeudasSinKashioId")
                     answer = dia.Where(d => d.KashioId == null).Select(Fila);
-                else if (path.Last() == "ObtenerValidacionCobroAX")
+                else if (accion == "ObtenerValidacionCobroAX")
                     answer = dia.Where(d => d.AsientoCobro != null).Select(Fila);
-                else if (path.Last() == "ObtenerDeudasPorEmpresaAndEstado")
+                else if (accion == "ObtenerDeudasPorEmpresaAndEstado")
                     answer = dia.GroupBy(d => new { d.Empresa, d.Estado })
                         .Select(g => new { DEUDA_EMPRESA = g.Key.Empresa, DEUDA_OPERACION = g.Key.Estado, DEUDA_IDDEUDA = g.Count() });
-                body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(answer));
+                body = JsonSerializer.SerializeToUtf8Bytes(answer);
             }
             ctx.Response.StatusCode = answer == null ? 404 : 200;
             ctx.Response.OutputStream.Write(body, 0, body.Length);
