@@ -1,5 +1,4 @@
-// Stand-in for the dashboard backend and the debts service: every answer is computed from the rows of deudas.json;
-// a resend gives the debt a platform id, in memory only.
+// Stand-in for the dashboard backend and the debts service: answers computed from deudas.json, resends kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
