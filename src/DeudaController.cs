@@ -22,6 +22,7 @@ namespace Kashio_FrontEnd.Controllers
             return View();
         }
 
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult ReenviarToKashio(string empresa, string operacion)
         {
             //Reenvio a
